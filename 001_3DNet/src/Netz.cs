@@ -18,6 +18,22 @@ using System.Windows.Controls;
 namespace _3DNet
 {
     //---------------------------------------------------------------------------------------------
+    // Knoten und Dreiecke des Netzes
+    //---------------------------------------------------------------------------------------------
+    public struct Nodes
+    {
+        public float x;
+        public float y;
+    }
+
+    public struct Triangle
+    {
+        public int nodeA;
+        public int nodeB;
+        public int nodeC;
+    }
+
+    //---------------------------------------------------------------------------------------------
     // Struktur zur Speicherung der Netzdaten
     //---------------------------------------------------------------------------------------------
     public class Netz
@@ -685,10 +701,11 @@ namespace _3DNet
             // Einlesen der Umrandung pro Position
             //---------------------------------------------------------------------------------------
             iNodesUPos[0] = 0;
-            // With iNodesUPos[0] at 0, position 1 is placed from NodeU[1]. xc1 and yc1 sum only
+            // With iStartU at 0, position 1 is placed from NodeU[1]. xc1 and yc1 sum only
             // position 1's outline.
             float xc1 = 0;
             float yc1 = 0;
+            int iStartU = 0;
 
             for (int k = 1; k <= zPos; k++)
             {
@@ -708,10 +725,10 @@ namespace _3DNet
 
                 for (int i = 1; i <= iNodesU; i++)
                 {
-                    // Position k's nodes start after the count stored for position k-1: if
-                    // position 1 has 40 nodes, position 2's go to NodeU[41] onward.
-                    NodeU[iNodesUPos[k - 1] + i].x = myNUReader.ReadSingle();
-                    NodeU[iNodesUPos[k - 1] + i].y = myNUReader.ReadSingle();
+                    // Position k's nodes start after those of all earlier positions: if positions
+                    // 1 and 2 have 40 and 30 nodes, position 3's go to NodeU[71] onward.
+                    NodeU[iStartU + i].x = myNUReader.ReadSingle();
+                    NodeU[iStartU + i].y = myNUReader.ReadSingle();
 
                     if (k == 1)
                     {
@@ -720,6 +737,7 @@ namespace _3DNet
                     }
                 }
                 myNUStream.Close();
+                iStartU += iNodesU;
             }
 
             if (isFloor == true)

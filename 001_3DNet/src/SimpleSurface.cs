@@ -1160,7 +1160,7 @@ namespace _3DNet
           height = height1;
 
           if (!isUntergeschoss)
-            DrawEdges3(mesh, ref icount, ref height1, i);
+            DrawEdges1(mesh, ref icount, ref height1, i);
 
           DrawWalls3(mesh, ref icount, i);
           DrawPiers2(mesh, ref icount, ref height1, i);
@@ -1190,20 +1190,22 @@ namespace _3DNet
         int ich = 0;
         float z;
         int j;
+        int iStartU = 0;
 
         for (int i = 1; i <= zPos; ++i)
         {
           z = fzObenPos[i];
 
-          for (j = 1 + Decke.iNodesUPos[i - 1]; j <= Decke.iNodesUPos[i - 1] + Decke.iNodesUPos[i]; ++j)
+          for (j = 1 + iStartU; j <= iStartU + Decke.iNodesUPos[i]; ++j)
           {
             spaceLines3.Points.Add(new Point3D(Decke.NodeU[j].x - 0.5f * fCenterx,
                       Decke.NodeU[j].y - 0.5f * fCentery, z));
             ich++;
           }
-          spaceLines3.Points.Add(new Point3D(Decke.NodeU[1 + Decke.iNodesUPos[i - 1]].x - 0.5f * fCenterx,
-                                        Decke.NodeU[1 + Decke.iNodesUPos[i - 1]].y - 0.5f * fCentery, z));
+          spaceLines3.Points.Add(new Point3D(Decke.NodeU[1 + iStartU].x - 0.5f * fCenterx,
+                                        Decke.NodeU[1 + iStartU].y - 0.5f * fCentery, z));
           ich++;
+          iStartU += Decke.iNodesUPos[i];
         }
 
         spaceLines3.Color = System.Windows.Media.Colors.Black;
@@ -1238,7 +1240,7 @@ namespace _3DNet
 
       if (isUntergeschoss)
       {
-        for (int i = 1; i <= Decke.iNodesU; ++i)
+        for (int i = 1; i <= Decke.iNodesUPos[1]; ++i)
           spaceLines3.Points.Add(new Point3D(Decke.NodeU[i].x - 0.5f * fCenterx,
             Decke.NodeU[i].y - 0.5f * fCentery, -height));
         spaceLines3.Points.Add(new Point3D(Decke.NodeU[1].x - 0.5f * fCenterx,
