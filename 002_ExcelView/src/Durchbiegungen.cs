@@ -73,7 +73,7 @@ namespace ExcelView
 			}
 			else
 			{
-				iNewPos = iloadcases + 5 - sLetters.Length;
+				iNewPos = iloadcases + 5 + 1 - sLetters.Length;
 				if (iNewPos == 0) iNewPos = 1;
 
 				svar = Convert.ToString(sLetters[1]) + Convert.ToString(sLetters[iNewPos]) + "2";
@@ -90,7 +90,7 @@ namespace ExcelView
 			}
 			else
 			{
-				iNewPos = iloadcases + 4 - sLetters.Length;
+				iNewPos = iloadcases + 4 + 1 - sLetters.Length;
 				if (iNewPos == 0) iNewPos = 1;
 				svar = Convert.ToString(sLetters[1]) + Convert.ToString(sLetters[iNewPos]) + "2";
 			}
@@ -106,7 +106,7 @@ namespace ExcelView
 			}
 			else
 			{
-				iNewPos = ii + 2 - sLetters.Length;
+				iNewPos = ii + 2 + 1 - sLetters.Length;
 				if (iNewPos == 0) iNewPos = 1;
 				svar = Convert.ToString(sLetters[1]) + Convert.ToString(sLetters[iNewPos]) + "2";
 			}

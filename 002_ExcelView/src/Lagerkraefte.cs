@@ -1,6 +1,7 @@
 using Excel = Microsoft.Office.Interop.Excel;
 using System;
 using System.IO;
+using System.Reflection;
 namespace ExcelView
 {
 	class Lagerkraefte
@@ -19,6 +20,60 @@ namespace ExcelView
 			entry = entryY;
 			sPath = Path;
 			sPos = Pos;
+		}
+		public void OutputL(Microsoft.Office.Interop.Excel.Application objApp, Excel._Workbook objBook, Excel.Workbooks objBooks, Excel.Sheets objSheets, Excel._Worksheet objSheet)
+		{
+			int iColumnStartMin;
+			int iColumnStartMax;
+			int iEntriesMacros, iEntriesPiers, iEntriesWalls;
+			int iRow = 0, iEntriesW = 0;
+			string sDiary = sPath + "DIARY." + sPos;
+			if (!File.Exists(sDiary)) return;
+			ZahDerLFEinesenl(sDiary);
+			int[] iColumnStartLC = new int[iloadcases + 1];
+			TabellenKoepfe(objSheet, iColumnStartLC, out iColumnStartMin, out iColumnStartMax);
+			sLetters = "0ABCDEFGHIJKLMNOPQRSTUVWXYZ";
+			s1 = sPath + "LAGER." + sPos;
+			if (!File.Exists(s1)) return;
+			ZahlMacrosWaendeStuetzenEinlesen(out iEntriesMacros, out iEntriesPiers, out iEntriesWalls);
+			double[,] faVal = new double[iEntriesMacros + iEntriesWalls + 1, 2];
+			double[,] faWall = new double[iEntriesWalls + 1, 1];
+			for (ii = 1; ii <= iloadcases; ii++)
+			{
+				s1 = sPath + "L0" + Convert.ToString(ii) + "." + sPos;
+				if (!File.Exists(s1)) return;
+				if (ii == 1)
+				{
+					int[,] iRet = new int[iEntriesMacros + 1, 2];
+					int iEdges = EdgeNumbersAndMacroNumbersEinlesen(iEntriesMacros, iRet);
+					svar = "A2";
+					range = Ausgabe.Eintragen(objSheet.get_Range(svar, Missing.Value), faVal, iEdges, k => iRet[k - 1, 0], k => iRet[k - 1, 1]);
+				}
+				LagerkraefteRandEinlesen(iEntriesMacros);
+				SpalteBestimmenRandkraefte(iColumnStartLC);
+				range = Ausgabe.Eintragen(objSheet.get_Range(svar, Missing.Value), faVal, iEntriesMacros, k => entry[k].f1);
+				s1 = sPath + "LW0" + Convert.ToString(ii) + "." + sPos;
+				if (!File.Exists(s1)) return;
+				WandLagerkraefteEinlesen(ref iRow, ref iEntriesW, faWall);
+				range = ((Excel.Range)objSheet.get_Range(svar, Missing.Value)[iEntriesMacros + 1, 1]).get_Resize(iEntriesW, 1);
+				range.Value2 = faWall;
+				objApp.Visible = true;
+				objApp.UserControl = true;
+			}
+			s1 = sPath + "L_S_0_1_." + sPos;
+			if (!File.Exists(s1)) return;
+			LagerkraefteRandMinEinlesen(iEntriesMacros);
+			range = Ausgabe.Eintragen((Excel.Range)objSheet.Cells[2, iColumnStartMin], faVal, iEntriesMacros, k => entry[k].f1);
+			WaendeMinKraefteEinlesen(iEntriesMacros, iEntriesWalls);
+			range = Ausgabe.Eintragen((Excel.Range)objSheet.Cells[iEntriesMacros + 2, iColumnStartMin], faVal, iEntriesWalls, k => entry[k].f1);
+			s1 = sPath + "L_S_0_2_." + sPos;
+			if (!File.Exists(s1)) return;
+			LagerkraefteRandMaxEinlesen(iEntriesMacros);
+			range = Ausgabe.Eintragen((Excel.Range)objSheet.Cells[2, iColumnStartMax], faVal, iEntriesMacros, k => entry[k].f2);
+			WandeMaxKraefteEinlesen(iEntriesMacros, iEntriesWalls);
+			range = Ausgabe.Eintragen((Excel.Range)objSheet.Cells[iEntriesMacros + 2, iColumnStartMax], faVal, iEntriesWalls, k => entry[k].f2);
+			objApp.Visible = true;
+			objApp.UserControl = true;
 		}
 		private void WandeMaxKraefteEinlesen(int iEntriesMacros, int iEntriesWalls)
 		{
@@ -103,7 +158,7 @@ namespace ExcelView
 			}
 			else
 			{
-				iNewPos = iColumnStartLC[ii] - sLetters.Length;
+				iNewPos = iColumnStartLC[ii] + 1 - sLetters.Length;
 				if (iNewPos == 0) iNewPos = 1;
 				svar = Convert.ToString(sLetters[1]) + Convert.ToString(sLetters[iNewPos]) + "2";
 			}

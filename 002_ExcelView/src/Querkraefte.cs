@@ -72,7 +72,7 @@ namespace ExcelView
 			}
 			else
 			{
-				iNewPos = iColumnStartMax - sLetters.Length;
+				iNewPos = iColumnStartMax + 1 - sLetters.Length;
 				if (iNewPos == 0) iNewPos = 1;
 				svar = Convert.ToString(sLetters[1]) + Convert.ToString(sLetters[iNewPos]) + "2";
 			}
@@ -88,7 +88,7 @@ namespace ExcelView
 			}
 			else
 			{
-				iNewPos = iColumnStartMin - sLetters.Length;
+				iNewPos = iColumnStartMin + 1 - sLetters.Length;
 				if (iNewPos == 0) iNewPos = 1;
 				svar = Convert.ToString(sLetters[1]) + Convert.ToString(sLetters[iNewPos]) + "2";
 			}

@@ -1,0 +1,26 @@
+using Excel = Microsoft.Office.Interop.Excel;
+using System.Reflection;
+namespace ExcelView
+{
+	partial class Momente
+	{
+		private void SpannungspunkteEintragen(Excel._Worksheet objSheet, double[,] faVal)
+		{
+			svar = "A2";
+			range = Ausgabe.Eintragen(objSheet.get_Range(svar, Missing.Value), faVal, iEntries, k => fx[k], k => fy[k]);
+		}
+		private void MomenteEintragen(Excel._Worksheet objSheet, double[,] faVal)
+		{
+			range = Ausgabe.Eintragen(objSheet.get_Range(svar, Missing.Value), faVal, iEntries, k => entry[k].f1, k => entry[k].f2, k => entry[k].f3);
+		}
+		private void MomenteMinEintragen(Excel._Worksheet objSheet, double[,] faVal)
+		{
+			MomenteEintragen(objSheet, faVal);
+		}
+		private void MomenteMaxEintragen(Excel._Worksheet objSheet, double[,] faVal)
+		{
+			MomenteEintragen(objSheet, faVal);
+		}
+	}
+
+}
