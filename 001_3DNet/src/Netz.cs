@@ -703,9 +703,9 @@ namespace _3DNet
             iNodesUPos[0] = 0;
             // With iStartU at 0, position 1 is placed from NodeU[1]. xc1 and yc1 sum only
             // position 1's outline.
+            int iStartU = 0;
             float xc1 = 0;
             float yc1 = 0;
-            int iStartU = 0;
 
             for (int k = 1; k <= zPos; k++)
             {
