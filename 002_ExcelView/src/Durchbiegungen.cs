@@ -76,7 +76,7 @@ namespace ExcelView
 				iNewPos = iloadcases + 5 + 1 - sLetters.Length;
 				if (iNewPos == 0) iNewPos = 1;
 
-				svar = Convert.ToString(sLetters[1]) + Convert.ToString(sLetters[iNewPos]) + "2";
+				svar = Convert.ToString(sLetters[(iNewPos - 1) / 26 + 1]) + Convert.ToString(sLetters[(iNewPos - 1) % 26 + 1]) + "2";
 			}
 		}
 		private void SpalteFuerMinBestimmen()
@@ -92,7 +92,7 @@ namespace ExcelView
 			{
 				iNewPos = iloadcases + 4 + 1 - sLetters.Length;
 				if (iNewPos == 0) iNewPos = 1;
-				svar = Convert.ToString(sLetters[1]) + Convert.ToString(sLetters[iNewPos]) + "2";
+				svar = Convert.ToString(sLetters[(iNewPos - 1) / 26 + 1]) + Convert.ToString(sLetters[(iNewPos - 1) % 26 + 1]) + "2";
 			}
 		}
 		private void SpalteBestimmen()
@@ -108,7 +108,7 @@ namespace ExcelView
 			{
 				iNewPos = ii + 2 + 1 - sLetters.Length;
 				if (iNewPos == 0) iNewPos = 1;
-				svar = Convert.ToString(sLetters[1]) + Convert.ToString(sLetters[iNewPos]) + "2";
+				svar = Convert.ToString(sLetters[(iNewPos - 1) / 26 + 1]) + Convert.ToString(sLetters[(iNewPos - 1) % 26 + 1]) + "2";
 			}
 		}
 		private void DurchbiegungenEinlesen()

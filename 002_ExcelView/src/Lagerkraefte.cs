@@ -65,13 +65,13 @@ namespace ExcelView
 			LagerkraefteRandMinEinlesen(iEntriesMacros);
 			range = Ausgabe.Eintragen((Excel.Range)objSheet.Cells[2, iColumnStartMin], faVal, iEntriesMacros, k => entry[k].f1);
 			WaendeMinKraefteEinlesen(iEntriesMacros, iEntriesWalls);
-			range = Ausgabe.Eintragen((Excel.Range)objSheet.Cells[iEntriesMacros + 2, iColumnStartMin], faVal, iEntriesWalls, k => entry[k].f1);
+			range = Ausgabe.Eintragen((Excel.Range)objSheet.Cells[iEntriesMacros + 2, iColumnStartMin], faVal, iEntriesWalls, k => entry[iEntriesMacros + k].f1);
 			s1 = sPath + "L_S_0_2_." + sPos;
 			if (!File.Exists(s1)) return;
 			LagerkraefteRandMaxEinlesen(iEntriesMacros);
 			range = Ausgabe.Eintragen((Excel.Range)objSheet.Cells[2, iColumnStartMax], faVal, iEntriesMacros, k => entry[k].f2);
 			WandeMaxKraefteEinlesen(iEntriesMacros, iEntriesWalls);
-			range = Ausgabe.Eintragen((Excel.Range)objSheet.Cells[iEntriesMacros + 2, iColumnStartMax], faVal, iEntriesWalls, k => entry[k].f2);
+			range = Ausgabe.Eintragen((Excel.Range)objSheet.Cells[iEntriesMacros + 2, iColumnStartMax], faVal, iEntriesWalls, k => entry[iEntriesMacros + k].f2);
 			objApp.Visible = true;
 			objApp.UserControl = true;
 		}
@@ -89,7 +89,7 @@ namespace ExcelView
 			{
 				double afValPerWall;
 				afValPerWall = br.ReadDouble();
-				entry[ii].f2 = Convert.ToSingle(-afValPerWall);
+				entry[iEntriesMacros + ii].f2 = Convert.ToSingle(-afValPerWall);
 			}
 			fs.Close();
 		}
@@ -107,7 +107,7 @@ namespace ExcelView
 			{
 				double afValPerWall;
 				afValPerWall = br.ReadDouble();
-				entry[ii].f1 = Convert.ToSingle(-afValPerWall);
+				entry[iEntriesMacros + ii].f1 = Convert.ToSingle(-afValPerWall);
 			}
 			fs.Close();
 		}
@@ -146,6 +146,7 @@ namespace ExcelView
 				saRet[iRow, 0] = br.ReadSingle();
 				iRow++;
 			}
+			fs.Close();
 		}
 		private void SpalteBestimmenRandkraefte(int[] iColumnStartLC)
 		{
@@ -160,7 +161,7 @@ namespace ExcelView
 			{
 				iNewPos = iColumnStartLC[ii] + 1 - sLetters.Length;
 				if (iNewPos == 0) iNewPos = 1;
-				svar = Convert.ToString(sLetters[1]) + Convert.ToString(sLetters[iNewPos]) + "2";
+				svar = Convert.ToString(sLetters[(iNewPos - 1) / 26 + 1]) + Convert.ToString(sLetters[(iNewPos - 1) % 26 + 1]) + "2";
 			}
 		}
 		private void LagerkraefteRandEinlesen(int iEntriesMacros)

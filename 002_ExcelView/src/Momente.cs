@@ -74,7 +74,7 @@ namespace ExcelView
 			{
 				iNewPos = iColumnStartMax + 1 - sLetters.Length;
 				if (iNewPos == 0) iNewPos = 1;
-				svar = Convert.ToString(sLetters[1]) + Convert.ToString(sLetters[iNewPos]) + "2";
+				svar = Convert.ToString(sLetters[(iNewPos - 1) / 26 + 1]) + Convert.ToString(sLetters[(iNewPos - 1) % 26 + 1]) + "2";
 			}
 		}
 		private void SpalteMinBestimmen(int iColumnStartMin)
@@ -90,7 +90,7 @@ namespace ExcelView
 			{
 				iNewPos = iColumnStartMin + 1 - sLetters.Length;
 				if (iNewPos == 0) iNewPos = 1;
-				svar = Convert.ToString(sLetters[1]) + Convert.ToString(sLetters[iNewPos]) + "2";
+				svar = Convert.ToString(sLetters[(iNewPos - 1) / 26 + 1]) + Convert.ToString(sLetters[(iNewPos - 1) % 26 + 1]) + "2";
 			}
 		}
 		private void SpalteBestimmen(int[] iColumnStartLC)
@@ -106,7 +106,7 @@ namespace ExcelView
 			{
 				iNewPos = iColumnStartLC[ii] + 1 - sLetters.Length;
 				if (iNewPos == 0) iNewPos = 1;
-				svar = Convert.ToString(sLetters[1]) + Convert.ToString(sLetters[iNewPos]) + "2";
+				svar = Convert.ToString(sLetters[(iNewPos - 1) / 26 + 1]) + Convert.ToString(sLetters[(iNewPos - 1) % 26 + 1]) + "2";
 			}
 		}
 		private void MomenteEinlesen()

@@ -158,6 +158,16 @@ namespace ExcelView.Tests
             }
             using (Ergebnisordner o = new Ergebnisordner())
             {
+                // Momente, 12 load cases: min from column 52 (AZ), max from 56 (BD).
+                o.Diary(12, 1);
+                o.Satz(1, 12, 1);
+                Excel._Worksheet blatt = o.NeuesBlatt();
+                new Momente(zMax, o.Pfad, "1", o.fx, o.fy, o.entry).OutputM(o.objApp, o.objBook, o.objApp.Workbooks, o.objBook.Worksheets, blatt, 1);
+                Block(blatt, 52, 1700, 1, 1, 1, 2, 3);
+                Block(blatt, 56, 1800, 1, 1, 1, 2, 3);
+            }
+            using (Ergebnisordner o = new Ergebnisordner())
+            {
                 // Querkräfte, 8 load cases: min from column 28 (AB), max from 31 (AE).
                 o.Diary(8, 1);
                 o.Satz(1, 8, 1);
