@@ -61,11 +61,11 @@ namespace _3DNet {
             this.ss1.sPos[1] = this.ss1.sArg[1];
             this.ss1.sPos[2] = this.ss1.sArg[1];
             this.ss1.sPos[1].Remove((this.ss1.sPos[1].Length - 1));
-            this.ss1.sPos[1].Trim();
+            this.ss1.sPos[1] = this.ss1.sPos[1].Trim();
             this.ss1.sPos[2].Remove((this.ss1.sPos[2].Length - 1));
-            this.ss1.sPos[2].Trim();
+            this.ss1.sPos[2] = this.ss1.sPos[2].Trim();
             this.ss1.sDatenpfad = this.ss1.sArg[2];
-            this.ss1.sDatenpfad.Trim();
+            this.ss1.sDatenpfad = this.ss1.sDatenpfad.Trim();
             this.ss1.sDatenpfad = (this.ss1.sDatenpfad + "\\");
             this.ss1.sValue = this.ss1.sArg[3];
             this.ss1.sSatz = this.ss1.sArg[4];
@@ -115,7 +115,7 @@ namespace _3DNet {
         }
         
         void FH_KeyDown(object sender, System.Windows.Input.KeyEventArgs e) {
-            this.bGlobal = this.ss1.isFloor;
+            this.bGlobal = (this.bGlobal || this.ss1.isFloor);
             if (((e.Key == System.Windows.Input.Key.Escape) 
                         || (e.Key == System.Windows.Input.Key.Space))) {
                 this.Close();
@@ -445,6 +445,7 @@ namespace _3DNet {
             this.ss1.geomod.Transform = myscaleTransformation;
             this.ss1.spaceLines1.Transform = myscaleTransformation;
             this.ss1.spaceLines2.Transform = myscaleTransformation;
+            this.ss1.spaceLines3.Transform = myscaleTransformation;
             this.Title = this.ss1.sTitel;
         }
         
@@ -586,6 +587,7 @@ namespace _3DNet {
             programm1.StartInfo.FileName = currentdir;
             programm1.StartInfo.Arguments = "3DNET.HTM";
             programm1.Start();
+            programm1.Dispose();
         }
         
         private void ShowOnClick(object sender, System.Windows.RoutedEventArgs args) {
@@ -660,7 +662,7 @@ namespace _3DNet {
         
         public void ScrollBarOnValueChangedY(object sender, System.Windows.RoutedPropertyChangedEventArgs<double> args) {
             System.Windows.Media.Media3D.MatrixTransform3D myMatrixTransformation;
-            double sliderValue = args.NewValue;
+            double sliderValue = 0;
             double dery = args.NewValue;
             double up1 = System.Math.Cos(dery);
             double up2 = -System.Math.Sin(dery);

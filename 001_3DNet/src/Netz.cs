@@ -339,7 +339,8 @@ namespace _3DNet
                 // gelesen. Alle Positionen folgen übereinander.
                 //----------------------------------------------------------------------------------
                 int iStart = 0;
-                // Room for 999 triangles over all positions, since slot 0 is unused.
+                // Room for 999 triangles to start with, since slot 0 is unused; each position's
+                // element file makes room for its own triangles below.
                 Tri = new Triangle[1000];               // Dreiecksfelder
                 short isum = 0;
                 float fhPosSum = 0;
@@ -364,9 +365,12 @@ namespace _3DNet
                     //------------------------------------------------------------------------------
                     // fzUntenPos und fzObenPos einzeln berechnen
                     //------------------------------------------------------------------------------
+                    // Position 1's box hangs below height 0; each further box stands on the one
+                    // below it and is as high as its own thickness.
+                    if (k > 1)
+                        fhPosSum = fhPosSum + fhPos[k];
                     fzUntenPos[k] = fhPosSum - fhPos[k];
                     fzObenPos[k] = fhPosSum;
-                    fhPosSum = fhPosSum + fhPos[k];
 
                     string[] content4 = File.ReadAllLines(sTrPfad[k]);
                     CultureInfo enUS = new CultureInfo("en-US");
@@ -393,6 +397,7 @@ namespace _3DNet
                     string[] content5 = File.ReadAllLines(sElePfad[k]);
                     words1 = content5[0].Split(' ');
                     int imax2 = Int32.Parse(words1[0]);
+                    Array.Resize(ref Tri, Math.Max(Tri.Length, iTriangles + imax2 + 1));
 
                     for (int i = 1; i <= imax2; i++)
                     {

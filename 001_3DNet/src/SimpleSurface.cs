@@ -592,6 +592,8 @@ namespace _3DNet
         b0 = r.ReadSingle() - 0.5f;
         h0 = r.ReadSingle() - 0.5f;
         hp = r.ReadSingle();
+        if (hp > height)
+          height = hp;
 
 
 
@@ -1120,8 +1122,12 @@ namespace _3DNet
           mesh.TriangleIndices.Add(icount++);
           mesh.Positions.Add(new Point3D(Px, Py, Pz));
 
+          // Each pair of points is one line, so this corner ends one edge and starts the next.
           if (isMesh && sValue != "X")
+          {
             spaceLines1.Points.Add(new Point3D(Px, Py, Pz));
+            spaceLines1.Points.Add(new Point3D(Px, Py, Pz));
+          }
 
           Px = Decke.Node[Decke.Tri[i].nodeC].x - 0.5 * fCenterx;
           Py = Decke.Node[Decke.Tri[i].nodeC].y - 0.5 * fCentery;
@@ -1133,8 +1139,12 @@ namespace _3DNet
           mesh.TriangleIndices.Add(icount++);
           mesh.Positions.Add(new Point3D(Px, Py, Pz));
 
+          // Each pair of points is one line, so this corner ends one edge and starts the next.
           if (isMesh && sValue != "X")
+          {
             spaceLines1.Points.Add(new Point3D(Px, Py, Pz));
+            spaceLines1.Points.Add(new Point3D(Px, Py, Pz));
+          }
 
           // Randlinie für Mesh
           Px = Decke.Node[Decke.Tri[i].nodeA].x - 0.5 * fCenterx;
@@ -1200,6 +1210,9 @@ namespace _3DNet
           {
             spaceLines3.Points.Add(new Point3D(Decke.NodeU[j].x - 0.5f * fCenterx,
                       Decke.NodeU[j].y - 0.5f * fCentery, z));
+            // Each pair of points is one line, so every node after the first also starts the next.
+            if (j > 1 + iStartU)
+              spaceLines3.Points.Add(spaceLines3.Points[spaceLines3.Points.Count - 1]);
             ich++;
           }
           spaceLines3.Points.Add(new Point3D(Decke.NodeU[1 + iStartU].x - 0.5f * fCenterx,
@@ -1241,8 +1254,12 @@ namespace _3DNet
       if (isUntergeschoss)
       {
         for (int i = 1; i <= Decke.iNodesUPos[1]; ++i)
+        {
           spaceLines3.Points.Add(new Point3D(Decke.NodeU[i].x - 0.5f * fCenterx,
             Decke.NodeU[i].y - 0.5f * fCentery, -height));
+          if (i > 1)
+            spaceLines3.Points.Add(spaceLines3.Points[spaceLines3.Points.Count - 1]);
+        }
         spaceLines3.Points.Add(new Point3D(Decke.NodeU[1].x - 0.5f * fCenterx,
             Decke.NodeU[1].y - 0.5f * fCentery, -height));
 

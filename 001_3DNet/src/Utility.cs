@@ -45,7 +45,7 @@ namespace _3DNet
             SolidColorBrush brush1 = new SolidColorBrush();
             brush1.Color = surfaceColor;
 
-            Material material1 = new DiffuseMaterial(Brushes.LightSkyBlue);
+            Material material1 = new DiffuseMaterial(brush1);
             GeometryModel3D gm1 = new GeometryModel3D(mesh1, material1);
             gm1.BackMaterial = new DiffuseMaterial(Brushes.LightBlue);
 

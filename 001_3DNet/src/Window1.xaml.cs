@@ -102,7 +102,7 @@ namespace _3DNet
                 ListBox1.Items.Add(dirs[i].Name);
             }
 
-            ListBox1.SelectedItem = 0;
+            ListBox1.SelectedIndex = 0;
             // With nothing saved, the list starts with the current position's directory. OK saves
             // the list under its first entry, so the next ShowDir for that position reads it back.
             string sDir = "SDIR" + firstPos;
@@ -174,7 +174,7 @@ namespace _3DNet
             ProcessStartInfo startInfo = new ProcessStartInfo();
             startInfo.FileName = sPfad;
             startInfo.Arguments = "3DPOS.HTM";
-            Process.Start(startInfo);
+            Process.Start(startInfo)?.Dispose();
         }
 
         //-----------------------------------------------------------------------------------------
@@ -250,6 +250,14 @@ namespace _3DNet
                 //
                 // Return key pressed. The ListBox value will be changed 
                 //
+                // Enter is handled once, though this handler is attached twice; a folder that
+                // doesn't exist is reported and the listing kept.
+                e.Handled = true;
+                if (!Directory.Exists(TextBox1.Text))
+                {
+                    MessageBox.Show("Der Ordner " + TextBox1.Text + " fehlt!");
+                    return;
+                }
                 myRoot = TextBox1.Text;
                 ListBox2.Items.Clear();
                 ShowDir();
