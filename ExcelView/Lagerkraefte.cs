@@ -29,7 +29,7 @@ namespace ExcelView
 			int iRow = 0, iEntriesW = 0;
 			string sDiary = sPath + "DIARY." + sPos;
 			if (!File.Exists(sDiary)) return;
-			ZahDerLFEinesenl(sDiary);
+			ZahlDerLFEinlesen(sDiary);
 			int[] iColumnStartLC = new int[iloadcases + 1];
 			TabellenKoepfe(objSheet, iColumnStartLC, out iColumnStartMin, out iColumnStartMax);
 			sLetters = "0ABCDEFGHIJKLMNOPQRSTUVWXYZ";
@@ -70,12 +70,12 @@ namespace ExcelView
 			if (!File.Exists(s1)) return;
 			LagerkraefteRandMaxEinlesen(iEntriesMacros);
 			range = Ausgabe.Eintragen((Excel.Range)objSheet.Cells[2, iColumnStartMax], faVal, iEntriesMacros, k => entry[k].f2);
-			WandeMaxKraefteEinlesen(iEntriesMacros, iEntriesWalls);
+			WaendeMaxKraefteEinlesen(iEntriesMacros, iEntriesWalls);
 			range = Ausgabe.Eintragen((Excel.Range)objSheet.Cells[iEntriesMacros + 2, iColumnStartMax], faVal, iEntriesWalls, k => entry[iEntriesMacros + k].f2);
 			objApp.Visible = true;
 			objApp.UserControl = true;
 		}
-		private void WandeMaxKraefteEinlesen(int iEntriesMacros, int iEntriesWalls)
+		private void WaendeMaxKraefteEinlesen(int iEntriesMacros, int iEntriesWalls)
 		{
 			FileStream fs = new FileStream(s1, FileMode.Open);
 			BinaryReader br = new BinaryReader(fs);
@@ -220,7 +220,7 @@ namespace ExcelView
 				objSheet.Cells[1, iColumnStartLC[ii]] = "LF " + Convert.ToString(ii);
 			}
 		}
-		private void ZahDerLFEinesenl(string s0)
+		private void ZahlDerLFEinlesen(string s0)
 		{
 			FileStream fs = new FileStream(s0, FileMode.Open);
 			BinaryReader br = new BinaryReader(fs);

@@ -30,7 +30,7 @@ namespace ExcelView
 			if (!File.Exists(sDiary)) return;
 			ZahlDerLFEinlesen(sDiary);
 			int[] iColumnStartLC = new int[iloadcases + 1];
-			TabellenKooepfe(objSheet, iSatz, iColumnStartLC, out iColumnStartMin, out iColumnStartMax);
+			TabellenKoepfe(objSheet, iSatz, iColumnStartLC, out iColumnStartMin, out iColumnStartMax);
 			sLetters = "0ABCDEFGHIJKLMNOPQRSTUVWXYZ";
 			s1 = sPath + "SP" + Convert.ToString(iSatz) + "." + sPos;
 			if (!File.Exists(s1)) return;
@@ -140,7 +140,7 @@ namespace ExcelView
 			}
 			fs.Close();
 		}
-		private void TabellenKooepfe(Microsoft.Office.Interop.Excel._Worksheet objSheet, int iSatz, int[] iColumnStartLC, out int iColumnStartMin, out int iColumnStartMax)
+		private void TabellenKoepfe(Microsoft.Office.Interop.Excel._Worksheet objSheet, int iSatz, int[] iColumnStartLC, out int iColumnStartMin, out int iColumnStartMax)
 		{
 			iColumnStartLC[1] = 3;
 			for (int ii = 2; ii <= iloadcases; ii++)
