@@ -81,15 +81,11 @@ namespace ExcelView
 			BinaryReader br = new BinaryReader(fs);
 			for (int ii = 1; ii <= iEntriesMacros; ii++)
 			{
-				double afValPerWall;
-				afValPerWall = br.ReadDouble();
-				entry[ii].f2 = Convert.ToSingle(-afValPerWall);
+				entry[ii].f2 = Convert.ToSingle(-br.ReadDouble());
 			}
 			for (int ii = 1; ii <= iEntriesWalls; ii++)
 			{
-				double afValPerWall;
-				afValPerWall = br.ReadDouble();
-				entry[iEntriesMacros + ii].f2 = Convert.ToSingle(-afValPerWall);
+				entry[iEntriesMacros + ii].f2 = Convert.ToSingle(-br.ReadDouble());
 			}
 			fs.Close();
 		}
@@ -99,15 +95,11 @@ namespace ExcelView
 			BinaryReader br = new BinaryReader(fs);
 			for (int ii = 1; ii <= iEntriesMacros; ii++)
 			{
-				double afValPerWall;
-				afValPerWall = br.ReadDouble();
-				entry[ii].f1 = Convert.ToSingle(-afValPerWall);
+				entry[ii].f1 = Convert.ToSingle(-br.ReadDouble());
 			}
 			for (int ii = 1; ii <= iEntriesWalls; ii++)
 			{
-				double afValPerWall;
-				afValPerWall = br.ReadDouble();
-				entry[iEntriesMacros + ii].f1 = Convert.ToSingle(-afValPerWall);
+				entry[iEntriesMacros + ii].f1 = Convert.ToSingle(-br.ReadDouble());
 			}
 			fs.Close();
 		}
@@ -117,9 +109,7 @@ namespace ExcelView
 			BinaryReader br = new BinaryReader(fs);
 			for (int ii = 1; ii <= iEntriesMacros; ii++)
 			{
-				double afValPerWall;
-				afValPerWall = br.ReadDouble();
-				entry[ii].f2 = Convert.ToSingle(-afValPerWall);
+				entry[ii].f2 = Convert.ToSingle(-br.ReadDouble());
 			}
 			fs.Close();
 		}
@@ -129,9 +119,7 @@ namespace ExcelView
 			BinaryReader br = new BinaryReader(fs);
 			for (int ii = 1; ii <= iEntriesMacros; ii++)
 			{
-				double afValPerWall;
-				afValPerWall = br.ReadDouble();
-				entry[ii].f1 = -Convert.ToSingle(afValPerWall);
+				entry[ii].f1 = -Convert.ToSingle(br.ReadDouble());
 			}
 			fs.Close();
 		}
@@ -139,7 +127,7 @@ namespace ExcelView
 		{
 			FileStream fs = new FileStream(s1, FileMode.Open);
 			BinaryReader br = new BinaryReader(fs);
-			iEntriesW = (Int16)br.ReadInt16();
+			iEntriesW = br.ReadInt16();
 			iRow = 0;
 			for (int ii = 1; ii <= iEntriesW; ii++)
 			{
@@ -198,9 +186,9 @@ namespace ExcelView
 		{
 			FileStream fs = new FileStream(s1, FileMode.Open);
 			BinaryReader br = new BinaryReader(fs);
-			iEntriesMacros = (Int16)br.ReadInt16();
-			iEntriesWalls = (Int16)br.ReadInt16();
-			iEntriesPiers = (Int16)br.ReadInt16();
+			iEntriesMacros = br.ReadInt16();
+			iEntriesWalls = br.ReadInt16();
+			iEntriesPiers = br.ReadInt16();
 			fs.Close();
 		}
 		private void TabellenKoepfe(Microsoft.Office.Interop.Excel._Worksheet objSheet, int[] iColumnStartLC, out int iColumnStartMin, out int iColumnStartMax)
@@ -224,7 +212,7 @@ namespace ExcelView
 		{
 			FileStream fs = new FileStream(s0, FileMode.Open);
 			BinaryReader br = new BinaryReader(fs);
-			iloadcases = (Int16)br.ReadInt16();
+			iloadcases = br.ReadInt16();
 			fs.Close();
 		}
 	}

@@ -47,8 +47,8 @@ namespace ExcelView
 		{
 			FileStream fs = new FileStream(s0, FileMode.Open);
 			BinaryReader br = new BinaryReader(fs);
-			iloadcases = (Int16)br.ReadInt16();
-			iSets = (Int16)br.ReadInt16();
+			iloadcases = br.ReadInt16();
+			iSets = br.ReadInt16();
 			fs.Close();
 		}
 	}

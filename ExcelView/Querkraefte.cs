@@ -10,7 +10,6 @@ namespace ExcelView
 		string svar, sLetters;
 		int ii;
 		float[] fx, fy;
-		float fvalue;
 		string s1, sPath, sPos;
 		Eintrag[] entry;
 		long iEntries;
@@ -117,12 +116,10 @@ namespace ExcelView
 			BinaryReader br = new BinaryReader(fs);
 			for (int ii = 1; ii <= iEntries; ii++)
 			{
-				fvalue = br.ReadSingle();
-				fvalue = br.ReadSingle();
-				entry[ii].f1 = fvalue;
-				fvalue = br.ReadSingle();
-				entry[ii].f2 = fvalue;
-				fvalue = br.ReadSingle();
+				br.ReadSingle();
+				entry[ii].f1 = br.ReadSingle();
+				entry[ii].f2 = br.ReadSingle();
+				br.ReadSingle();
 			}
 			fs.Close();
 		}
