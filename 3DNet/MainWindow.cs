@@ -592,8 +592,8 @@ namespace _3DNet {
         
         private void ShowOnClick(object sender, System.Windows.RoutedEventArgs args) {
             Window1 ShowDirDialog = new Window1();
-            ShowDirDialog.GetDatenpfad(this.ss1.sDatenpfad);
-            ShowDirDialog.GetCurrentPosition(this.ss1.sPos[1]);
+            ShowDirDialog.SetDatenpfad(this.ss1.sDatenpfad);
+            ShowDirDialog.SetCurrentPosition(this.ss1.sPos[1]);
             ShowDirDialog.ShowDir();
             ShowDirDialog.ShowDialog();
             int i;

@@ -54,7 +54,7 @@ namespace _3DNet
 
     #region Public methods
 
-    public void DrawEdges1(MeshGeometry3D mesh, ref int icount, ref float height, int iPos)
+    public void DrawEdgeFaces(MeshGeometry3D mesh, ref int icount, ref float height, int iPos)
     {
       float x1, y1, x2, y2, u1, v1, u2, v2, nx, nz, h1, h2;
       double a;
@@ -101,7 +101,7 @@ namespace _3DNet
             h2 = fzObenPos[iPos];
           }
           nz = r.ReadSingle();
-          float dummy = r.ReadSingle();
+          float laenge = r.ReadSingle();
 
           a = Math.Atan((double)(y2 - y1) / (double)(x2 - x1));
           if ((x2 - x1) < 0)
@@ -111,7 +111,7 @@ namespace _3DNet
 
           u1 = 0;
           v1 = 0;
-          u2 = dummy;
+          u2 = laenge;
           v2 = 0;
           Drehen(ref edu, ref edv, u1, v1, nz, x1, y1);
           var point0 = new Point3D(edu, edv, h1);
@@ -126,7 +126,7 @@ namespace _3DNet
       fs.Close();
     }
 
-    public void DrawEdges3(MeshGeometry3D mesh, ref int icount, ref float height, int iPos)
+    public void DrawPolygonEdges(MeshGeometry3D mesh, ref int icount, ref float height, int iPos)
     {
       string sDir = sDatenpfad + @"SDIR" + sPos[iPos] + @"\POLY3D." + sPos[iPos];
       float fh = 0;
@@ -263,7 +263,7 @@ namespace _3DNet
       fs.Close();
     }
 
-    public void DrawGirders2(MeshGeometry3D mesh, ref int icount, int iPos)
+    public void DrawGirders(MeshGeometry3D mesh, ref int icount, int iPos)
     {
       string sDir = sDatenpfad + @"SDIR" + sPos[iPos] + @"\GIRDERS3D." + sPos[iPos];
 
@@ -396,7 +396,7 @@ namespace _3DNet
       fs.Close();
     }
 
-    public void DrawGirderPiers2(MeshGeometry3D mesh, ref int icount, int iPos)
+    public void DrawGirderPiers(MeshGeometry3D mesh, ref int icount, int iPos)
     {
       string sDir = sDatenpfad + @"SDIR" + sPos[iPos] + @"\GIRDERPIERS3D." + sPos[iPos];
 
@@ -559,7 +559,7 @@ namespace _3DNet
       fs.Close();
     }
 
-    public void DrawPiers2(MeshGeometry3D mesh, ref int icount, ref float height, int iPos)
+    public void DrawPiers(MeshGeometry3D mesh, ref int icount, ref float height, int iPos)
     {
       string sDir = sDatenpfad + @"SDIR" + sPos[iPos] + @"\PIERS3D." + sPos[iPos];
       height = -1;
@@ -732,7 +732,7 @@ namespace _3DNet
       fs.Close();
     }
 
-    public void DrawPiersExtended2(MeshGeometry3D mesh, ref int icount, int iPos)
+    public void DrawPiersExtended(MeshGeometry3D mesh, ref int icount, int iPos)
     {
       string sDir = sDatenpfad + @"SDIR" + sPos[iPos] + @"\PIEREDGE3D." + sPos[iPos];
 
@@ -889,7 +889,7 @@ namespace _3DNet
       fs.Close();
     }
 
-    public void DrawWalls3(MeshGeometry3D mesh, ref int icount, int iPos)
+    public void DrawWalls(MeshGeometry3D mesh, ref int icount, int iPos)
     {
       string sDir = sDatenpfad + @"SDIR" + sPos[iPos] + @"\SUPGRAF3D." + sPos[iPos];
 
@@ -1054,8 +1054,8 @@ namespace _3DNet
     public void CreateSurface(int zPos)
     {
       double Px, Py, Pz;
-      short inums0 = 0, inuml0 = 0, inuml1 = 0;
-      float x0min = 0, y0min = 0;
+      short isatz = 0, lines = 0, pointsx = 0;
+      float fLaenge = 0, fBreite = 0;
       float height = 0;
 
       ++icc;
@@ -1064,8 +1064,8 @@ namespace _3DNet
 
       Netz Decke = new Netz();
 
-      Decke.NetzEinlesen(ref inums0, ref inuml0, ref inuml1, ref Decke.NetzInfoArray, ref Decke.Tri, ref Decke.iTriangles,
-                          ref Decke.iTrianglesPos, ref Decke.wval, ref Decke.Node, ref Decke.NodeU, ref Decke.iNodesU, ref x0min, ref y0min,
+      Decke.NetzEinlesen(ref isatz, ref lines, ref pointsx, ref Decke.NetzInfoArray, ref Decke.Tri, ref Decke.iTriangles,
+                          ref Decke.iTrianglesPos, ref Decke.wval, ref Decke.Node, ref Decke.NodeU, ref Decke.iNodesU, ref fLaenge, ref fBreite,
                           ref fCenterx, ref fCentery, sDatenpfad, sPos, sValue, sSatz,
                           sLF, sScale, ref sTitel, isFloor, ref isBodenplatte, zPos, ref fhPos, ref fzUntenPos, ref fzObenPos);
 
@@ -1166,21 +1166,21 @@ namespace _3DNet
         // loop durch die Geschosse
         for (int i = 1; i <= zPos; ++i)
         {
-          DrawEdges3(mesh, ref icount, ref height1, i);
+          DrawPolygonEdges(mesh, ref icount, ref height1, i);
           height = height1;
 
           if (!isUntergeschoss)
-            DrawEdges1(mesh, ref icount, ref height1, i);
+            DrawEdgeFaces(mesh, ref icount, ref height1, i);
 
-          DrawWalls3(mesh, ref icount, i);
-          DrawPiers2(mesh, ref icount, ref height1, i);
+          DrawWalls(mesh, ref icount, i);
+          DrawPiers(mesh, ref icount, ref height1, i);
 
           if (height == 0 && height1 > -1)
             height = height1;
 
-          DrawPiersExtended2(mesh, ref icount, i);
-          DrawGirders2(mesh, ref icount, i);
-          DrawGirderPiers2(mesh, ref icount, i);
+          DrawPiersExtended(mesh, ref icount, i);
+          DrawGirders(mesh, ref icount, i);
+          DrawGirderPiers(mesh, ref icount, i);
       }
 
       }
@@ -1292,10 +1292,10 @@ namespace _3DNet
 
       float fmax;
 
-      if (x0min > y0min)
-        fmax = x0min;
+      if (fLaenge > fBreite)
+        fmax = fLaenge;
       else
-        fmax = y0min;
+        fmax = fBreite;
 
       xv = -3.84f * fmax;
       yv = -4.84f * fmax;

@@ -1,6 +1,6 @@
 /*
  * Dialog that picks the stacked positions shown together. The caller sets the data root with
- * GetDatenpfad and the current position with GetCurrentPosition, then calls ShowDir, which lists
+ * SetDatenpfad and the current position with SetCurrentPosition, then calls ShowDir, which lists
  * the root's subdirectories and loads that position's saved stack list. The user copies
  * directories into the right list with Hinzufügen and removes entries with Delete. OK writes the
  * list to STAPELPOS and closes, while Solo closes without writing. Afterwards the caller reads
@@ -47,13 +47,13 @@ namespace _3DNet
         }
 
         //-----------------------------------------------------------------------------------------
-        public void GetDatenpfad(string sPfad)
+        public void SetDatenpfad(string sPfad)
         {
             myRoot = sPfad;
         }
 
         //-----------------------------------------------------------------------------------------
-        public void GetCurrentPosition(string sPos)
+        public void SetCurrentPosition(string sPos)
         {
             firstPos = sPos;
         }
