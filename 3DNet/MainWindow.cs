@@ -180,10 +180,7 @@ namespace _3DNet {
                             + (this.ss1.sPos[1] + ""));
                 System.IO.FileInfo f = new System.IO.FileInfo(filename);
                 if ((f.Exists == false)) {
-                    string mess;
-                    mess = ("Ergebnisse für den LF " 
-                                + (this.ss1.sLF + " fehlen!"));
-                    System.Windows.MessageBox.Show(mess);
+                    System.Windows.MessageBox.Show("Ergebnisse für den LF " + this.ss1.sLF + " fehlen!");
                     this.iCurrentLC = (this.iCurrentLC - 1);
                     this.ss1.sLF = this.iCurrentLC.ToString();
                     return;
@@ -204,10 +201,7 @@ namespace _3DNet {
                                 + (this.ss1.sPos[1] + ""));
                     System.IO.FileInfo f = new System.IO.FileInfo(filename);
                     if ((f.Exists == false)) {
-                        string mess;
-                        mess = ("Ergebnisse für den LF " 
-                                    + (this.ss1.sLF + " fehlen!"));
-                        System.Windows.MessageBox.Show(mess);
+                        System.Windows.MessageBox.Show("Ergebnisse für den LF " + this.ss1.sLF + " fehlen!");
                         this.iCurrentLC = (this.iCurrentLC + 1);
                         this.ss1.sLF = this.iCurrentLC.ToString();
                         return;
@@ -576,10 +570,7 @@ namespace _3DNet {
             currentdir = (currentdir + "HTMLTEXT.EXE");
             System.IO.FileInfo f = new System.IO.FileInfo(currentdir);
             if ((f.Exists == false)) {
-                string mess;
-                mess = ("Das Programm " 
-                            + (currentdir + " fehlt!"));
-                System.Windows.MessageBox.Show(mess);
+                System.Windows.MessageBox.Show("Das Programm " + currentdir + " fehlt!");
                 return;
             }
             System.Diagnostics.Process programm1;

@@ -94,7 +94,6 @@ namespace _3DNet
             // lines+1 rows and pointsx+1 columns, as the PVI grid is written into it. An early
             // return leaves the outputs set so far as they are.
             float fx, fy;
-            float gValue;
             // Every result value is multiplied by this fixed factor and by the user factor from
             // sScale to give a drawing height.
             float gValueScale = 0.03f;
@@ -536,14 +535,14 @@ namespace _3DNet
                                 // size. Node 3 in a W file therefore starts at byte 32.
                                 myStrReader.BaseStream.Seek((Ninfo[i, j] - 1) *
                                                             4 * 4, SeekOrigin.Begin);
-                                fx = myStrReader.ReadSingle();
+                                myStrReader.ReadSingle();
                                 fx = myStrReader.ReadSingle();
                                 // W uses the second Single, multiplied by 1000, negated and
                                 // scaled: 0.002 at scale 1 gives -0.002 × 1000 × 0.03 = -0.06.
                                 wval[Ninfo[i, j]] = -fx * 1000.0f * gValueScale *
                                                      gScale;
-                                fx = myStrReader.ReadSingle();
-                                fx = myStrReader.ReadSingle();
+                                myStrReader.ReadSingle();
+                                myStrReader.ReadSingle();
                             }
                             else if (sValue == "MXX")
                             {
@@ -552,8 +551,8 @@ namespace _3DNet
                                 // MXX is the third Single, MYY the fourth and MXY the second of
                                 // the seven. All are negated and multiplied by 0.03 × gScale, so
                                 // 10 becomes -0.3 at scale 1.
-                                fx = myStrReader.ReadSingle();
-                                fx = myStrReader.ReadSingle();
+                                myStrReader.ReadSingle();
+                                myStrReader.ReadSingle();
                                 fx = myStrReader.ReadSingle();
                                 wval[Ninfo[i, j]] = -fx * gValueScale * gScale;
                             }
@@ -561,9 +560,9 @@ namespace _3DNet
                             {
                                 myStrReader.BaseStream.Seek((Ninfo[i, j] - 1) *
                                                             7 * 4, SeekOrigin.Begin);
-                                fx = myStrReader.ReadSingle();
-                                fx = myStrReader.ReadSingle();
-                                fx = myStrReader.ReadSingle();
+                                myStrReader.ReadSingle();
+                                myStrReader.ReadSingle();
+                                myStrReader.ReadSingle();
                                 fx = myStrReader.ReadSingle();
                                 wval[Ninfo[i, j]] = -fx * gValueScale * gScale;
                             }
@@ -571,7 +570,7 @@ namespace _3DNet
                             {
                                 myStrReader.BaseStream.Seek((Ninfo[i, j] - 1) *
                                                             7 * 4, SeekOrigin.Begin);
-                                fx = myStrReader.ReadSingle();
+                                myStrReader.ReadSingle();
                                 fx = myStrReader.ReadSingle();
                                 wval[Ninfo[i, j]] = -fx * gValueScale * gScale;
                             }
@@ -580,7 +579,7 @@ namespace _3DNet
                                 myStrReader.BaseStream.Seek((Ninfo[i, j] - 1) *
                                                             4 * 4, SeekOrigin.Begin);
                                 // QX is the second Single and QY the third of the node's four.
-                                fx = myStrReader.ReadSingle();
+                                myStrReader.ReadSingle();
                                 fx = myStrReader.ReadSingle();
                                 wval[Ninfo[i, j]] = -fx * gValueScale * gScale;
                             }
@@ -588,8 +587,8 @@ namespace _3DNet
                             {
                                 myStrReader.BaseStream.Seek((Ninfo[i, j] - 1) *
                                                             4 * 4, SeekOrigin.Begin);
-                                fx = myStrReader.ReadSingle();
-                                fx = myStrReader.ReadSingle();
+                                myStrReader.ReadSingle();
+                                myStrReader.ReadSingle();
                                 fx = myStrReader.ReadSingle();
                                 wval[Ninfo[i, j]] = -fx * gValueScale * gScale;
                             }
@@ -597,7 +596,7 @@ namespace _3DNet
                             {
                                 myStrReader.BaseStream.Seek((Ninfo[i, j] - 1) *
                                                             4 * 4, SeekOrigin.Begin);
-                                fx = myStrReader.ReadSingle();
+                                myStrReader.ReadSingle();
                                 fy = myStrReader.ReadSingle();
                                 float fz = myStrReader.ReadSingle();
                                 // QN is the length of the vector made of the second and third

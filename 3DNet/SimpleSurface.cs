@@ -56,7 +56,7 @@ namespace _3DNet
 
     public void DrawEdgeFaces(MeshGeometry3D mesh, ref int icount, ref float height, int iPos)
     {
-      float x1, y1, x2, y2, u1, v1, u2, v2, nx, nz, h1, h2;
+      float x1, y1, x2, y2, u1, v1, u2, v2, nz, h1, h2;
       double a;
       double edu = 0;
       double edv = 0;
@@ -87,8 +87,8 @@ namespace _3DNet
           y1 = r.ReadSingle() - fCentery * 0.5f;
           x2 = r.ReadSingle() - fCenterx * 0.5f;
           y2 = r.ReadSingle() - fCentery * 0.5f;
-          nx = r.ReadSingle();
-          height = r.ReadSingle();
+          r.ReadSingle();
+          r.ReadSingle();
           height = fh;
           if (iPos == 1)
           {
@@ -419,7 +419,7 @@ namespace _3DNet
       double Pz;
 
 
-      short inum = (short)r.ReadInt16();
+      short inum = r.ReadInt16();
 
       for (int i = 1; i <= inum; ++i)
       {
@@ -583,7 +583,7 @@ namespace _3DNet
       double Pz;
 
 
-      short inum = (short)r.ReadInt16();
+      short inum = r.ReadInt16();
 
       for (int i = 1; i <= inum; ++i)
       {
@@ -1197,7 +1197,6 @@ namespace _3DNet
 
       if (!isUntergeschoss)
       {
-        int ich = 0;
         float z;
         int j;
         int iStartU = 0;
@@ -1213,11 +1212,9 @@ namespace _3DNet
             // Each pair of points is one line, so every node after the first also starts the next.
             if (j > 1 + iStartU)
               spaceLines3.Points.Add(spaceLines3.Points[spaceLines3.Points.Count - 1]);
-            ich++;
           }
           spaceLines3.Points.Add(new Point3D(Decke.NodeU[1 + iStartU].x - 0.5f * fCenterx,
                                         Decke.NodeU[1 + iStartU].y - 0.5f * fCentery, z));
-          ich++;
           iStartU += Decke.iNodesUPos[i];
         }
 
@@ -1329,8 +1326,8 @@ namespace _3DNet
 
     public void Drehen(ref double Px, ref double Py, float x, float y, float winkel, float ax, float ay)
     {
-      double c = Math.Cos((double)winkel);
-      double s = Math.Sin((double)winkel);
+      double c = Math.Cos(winkel);
+      double s = Math.Sin(winkel);
       Px = c * x - s * y + ax;
       Py = s * x + c * y + ay;
     }
