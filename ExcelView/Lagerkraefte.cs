@@ -123,7 +123,7 @@ namespace ExcelView
 			}
 			fs.Close();
 		}
-		private void WandLagerkraefteEinlesen(ref int iRow, ref int iEntriesW, double[,] saRet)
+		private void WandLagerkraefteEinlesen(ref int iRow, ref int iEntriesW, double[,] faRet)
 		{
 			FileStream fs = new FileStream(s1, FileMode.Open);
 			BinaryReader br = new BinaryReader(fs);
@@ -131,7 +131,7 @@ namespace ExcelView
 			iRow = 0;
 			for (int ii = 1; ii <= iEntriesW; ii++)
 			{
-				saRet[iRow, 0] = br.ReadSingle();
+				faRet[iRow, 0] = br.ReadSingle();
 				iRow++;
 			}
 			fs.Close();
